@@ -1,0 +1,39 @@
+using UnityEngine;
+
+/// <summary>
+/// Confirm/cancel buttons that forward to delegates assigned by the caller. Unassigned delegates
+/// are ignored.
+/// </summary>
+public class DialogBar : MonoBehaviour
+{
+    public delegate void Dialog_Event();//委托
+    public Dialog_Event OnDetermine;
+    public Dialog_Event OnCancel;
+    // Use this for initialization
+    void Start ()
+    {
+    }
+
+    /// <summary>
+    /// 确认
+    /// </summary>
+    public void Determine()
+    {
+        print(">>>>>>>>>>>>>Confirm");
+        if (OnDetermine != null)
+        {
+            OnDetermine();
+        }
+    }
+    /// <summary>
+    /// 取消
+    /// </summary>
+    public void Cancel()
+    {
+        print(">>>>>>>>>>>>>Delete");
+        if (OnCancel != null)
+        {
+            OnCancel();
+        }
+    }
+}

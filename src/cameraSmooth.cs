@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component with no members.
+/// </summary>
+public class cameraSmooth : MonoBehaviour
+{
+
+
+
+
+}
