@@ -6,6 +6,7 @@ using System.IO;
 using System.Text;
 using System.Collections.Generic;
 using AssemblyCSharp;
+using JsonData = LitJson.JsonData;
 
 /// <summary>
 /// Displays and edits the robot map. Nearly all host input arrives in static string fields on
@@ -2962,11 +2963,11 @@ public class MapHomePage : MonoBehaviour
 			startline = startRow;
 			for (; startline < startRow + lineSum; ++startline)
 			{
-				if (arrMapCell[startcolumn, startline] == null)
+				if (arrMapCell[startline, startcolumn] == null)
 				{
 					objNew = ConstTools.LoadPrefab("Main", strMapNodeName, transMapParent);
 					objNewGameObject = objNew.FindChild("MapNodeSprite");
-					arrMapCell[startcolumn, startline] = objNewGameObject.GetComponent<tk2dSprite>();
+					arrMapCell[startline, startcolumn] = objNewGameObject.GetComponent<tk2dSprite>();
 					objNew.localScale = Vector3.one;
 					objNew.localPosition = pos;
 				}
@@ -2975,7 +2976,7 @@ public class MapHomePage : MonoBehaviour
 				{
 					if (objNewGameObject != null)
 					{
-						arrMapCell[startcolumn, startline].SetSprite("floor-20");
+						arrMapCell[startline, startcolumn].SetSprite("floor-20");
 						pos.x += fRealCellSize;
 					}
 				}
@@ -2983,7 +2984,7 @@ public class MapHomePage : MonoBehaviour
 				{
 					if (objNewGameObject != null)
 					{
-						arrMapCell[startcolumn, startline].SetSprite("obstacles_bg");
+						arrMapCell[startline, startcolumn].SetSprite("obstacles_bg");
 						pos.x += fRealCellSize;
 					}
 				}
@@ -2991,7 +2992,7 @@ public class MapHomePage : MonoBehaviour
 				{
 					if (objNewGameObject != null)
 					{
-						arrMapCell[startcolumn, startline].SetSprite("black_20");
+						arrMapCell[startline, startcolumn].SetSprite("black_20");
 						pos.x += fRealCellSize;
 					}
 				}

@@ -199,6 +199,7 @@ public class TagRoom : MonoBehaviour {
 							
 							info_x = MapHomePage.listLocation[i].location_x;
 							info_y = MapHomePage.listLocation[i].location_y;
+							info_angle = MapHomePage.listLocation[i].location_angle;
 							//修改文字显示的地方
 							label.text = text;
 							//修改list中该标记的文字
