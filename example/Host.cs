@@ -196,6 +196,7 @@ public class Host
 		tk2dSprite sprite = g.GetComponent<tk2dSprite>();
 		UISprite uiSprite = g.GetComponent<UISprite>();
 		UILabel label = g.GetComponent<UILabel>();
-		return sprite != null ? sprite.GetCurrentSpriteDef().name : uiSprite != null ? uiSprite.spriteName : label != null ? label.text : null;
+		return new[] { sprite == null ? null : sprite.GetCurrentSpriteDef().name, uiSprite == null ? null : uiSprite.spriteName, label == null ? null : label.text }
+			.FirstOrDefault(s => !string.IsNullOrEmpty(s));
 	}
 }

@@ -37,6 +37,9 @@ public abstract class AppTest
 	/// <summary>The map screen started, with no finger on the screen.</summary>
 	protected void Started() { Run("wait 5", "touches 0"); }
 
+	/// <summary>Lets the build button's 500 ms (wall clock) guard pass before the next press.</summary>
+	protected static void Pressed() { System.Threading.Thread.Sleep(510); }
+
 	protected List<string> Java { get { return host.activity.calls; } }
 
 	protected static GameObject Obj(string name) { return Host.Find(name); }
