@@ -60,17 +60,17 @@ public class Host
 			case "send": return Send("AndroidManager", rest);
 			case "ios": return Send("IosManager", rest);
 			case "tap": return Tap(rest);
-			case "input": return Input(rest);
+			case "input": return TypeInto(rest);
 			case "gui":
 				GUILayout.click = rest;
 				Player.Frame();
 				return true;
 			case "touches":
-				UnityEngine.Input.touchCount = int.Parse(rest);
+				Input.touchCount = int.Parse(rest);
 				return true;
 			case "key":
 				string[] key = rest.Split(' ');
-				UnityEngine.Input.SetKey(Enum.Parse<KeyCode>(key[0]), key[1] == "down");
+				Input.SetKey(Enum.Parse<KeyCode>(key[0]), key[1] == "down");
 				return true;
 			case "pause":
 				Player.Broadcast("OnApplicationPause", true);
@@ -102,12 +102,6 @@ public class Host
 		return true;
 	}
 
-	/// <summary>The first active object of that name; clones are named "prefab(Clone)".</summary>
-	public static GameObject Find(string name)
-	{
-		return Player.SceneObjects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-	}
-
 	bool Tap(string rest)
 	{
 		string[] words = rest.Split(' ');
@@ -119,7 +113,7 @@ public class Host
 			target = cell == null ? null : cell.transform.parent.gameObject;
 			next = 3;
 		}
-		else target = Find(words[0]);
+		else target = GameObject.Find(words[0]);
 		if (target == null) return Report("tap " + rest, "no such object");
 		string method = words[next];
 		string arg = words.Length > next + 1 ? words[next + 1] : null;
@@ -143,10 +137,10 @@ public class Host
 		return System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
 	}
 
-	bool Input(string rest)
+	bool TypeInto(string rest)
 	{
 		string[] words = rest.Split(' ', 2);
-		GameObject target = Find(words[0]);
+		GameObject target = GameObject.Find(words[0]);
 		UIInput field = target == null ? null : target.GetComponentInChildren<UIInput>();
 		if (field == null) return Report("input " + rest, "no such input");
 		field.value = words.Length > 1 ? words[1] : "";

@@ -42,7 +42,7 @@ public abstract class AppTest
 
 	protected List<string> Java { get { return host.activity.calls; } }
 
-	protected static GameObject Obj(string name) { return Host.Find(name); }
+	protected static GameObject Obj(string name) { return GameObject.Find(name); }
 
 	protected static IEnumerable<GameObject> All(string name) { return Player.SceneObjects.Where(g => g.name == name); }
 

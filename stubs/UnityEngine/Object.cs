@@ -199,7 +199,6 @@ namespace UnityEngine
 				if (parentTransform != null) parentTransform.children.Remove(this);
 				parentTransform = value;
 				if (value != null) value.children.Add(this);
-				if (value != null) Player.Awaken(gameObject);
 			}
 		}
 
