@@ -58,15 +58,16 @@ namespace UnityEngine
 			frameCount++;
 			Time.deltaTime = FrameTime;
 			time += Time.deltaTime;
-			foreach (MonoBehaviour b in Behaviours())
+			List<MonoBehaviour> behaviours = Behaviours();
+			foreach (MonoBehaviour b in behaviours)
 				if (!b.started && Runs(b)) { b.started = true; Call(b, "Start"); }
-			foreach (MonoBehaviour b in Behaviours())
+			foreach (MonoBehaviour b in behaviours)
 				if (b.started && Runs(b)) Call(b, "Update");
 			foreach (Coroutine c in coroutines.ToList())
 				if (!c.done && frameCount >= c.wakeFrame && time + 1e-6 >= c.wakeTime) Step(c);
 			coroutines.RemoveAll(c => c.done);
 			GUILayout.shown.Clear();
-			foreach (MonoBehaviour b in Behaviours())
+			foreach (MonoBehaviour b in behaviours)
 				if (b.started && Runs(b)) Call(b, "OnGUI");
 			GUILayout.click = null;
 			foreach (Object o in pendingDestroy.ToList())
