@@ -169,8 +169,6 @@ public static class Scene
 		return go;
 	}
 
-	static GameObject Make(string name, GameObject parent) { return Make(name, parent.transform); }
-
 	static T Add<T>(string name, Transform parent) where T : Component { return Make(name, parent).AddComponent<T>(); }
 
 	static GameObject Prefab(string name)
