@@ -453,6 +453,7 @@ public class MapHomePage : MonoBehaviour
 
 					}
 
+					int frameStart = listPathBean.Count;
 					for (int j = 0; j < count; j++)
 					{
 						int x = (int)pathOrder[j] % 800;
@@ -489,7 +490,7 @@ public class MapHomePage : MonoBehaviour
 					}
 					if (listPathBean != null && listPathBean.Count > 0)
 					{
-						for (int p = 0; p < listPathBean.Count; p++)
+						for (int p = frameStart; p < listPathBean.Count; p++)
 						{
 							int x = listPathBean[p].path_x;
 							int y = listPathBean[p].path_y;

@@ -34,6 +34,19 @@ public class PathTests : AppTest
 	static string SavedMapAt400() { return "send ReceiveMsgMapSaveData {\"savejson\":[{\"locationx\":400,\"locationy\":400,\"value\":2}]}"; }
 
 	[Fact]
+	public void APathInTwoFramesKeepsTheFirstFramesCellsUntilArrival()
+	{
+		Run("wait 5", SavedMapAt400(), "wait 1", "send ReceiveMapStatusMsg LookMap",
+			"send ReceiveCogNavPathStateMsg {\"pathFormat\":0,\"pathFrameNumber\":2,\"pathType\":0,\"pathCurrentFrameNumber\":1,\"pathOrder\":[320400,320401]}", "wait 0.2");
+		System.Threading.Thread.Sleep(1000);
+		Run("send ReceiveCogNavPathStateMsg {\"pathFormat\":0,\"pathFrameNumber\":2,\"pathType\":0,\"pathCurrentFrameNumber\":0,\"pathOrder\":[321201]}", "wait 0.2");
+		Assert.All(pathCells, c => Assert.Equal("blue_20", Sprite(c.x, c.y)));
+		Run("send ReceiveCogNavStateMsg arrived", "wait 1");
+		Assert.Equal("floor-20", Sprite(400, 400));
+		Assert.Equal("obstacles_bg", Sprite(401, 400));
+	}
+
+	[Fact]
 	public void AnotherMapStatusHidesTheGreyRootAndDrawsNoPath()
 	{
 		Run("wait 5", "send ReceiveMapStatusMsg BuildMap", "wait 0.2", Path, "wait 1");
