@@ -2201,11 +2201,15 @@ public class MapHomePage : MonoBehaviour
 					if (arrMapData[i, j] != 0)
 					{
 						arrMapData[i, j] = 0;
-						arrMapCell[i, j].SetSprite("obstacles_bg");
+						if (arrMapCell[i, j] != null)
+						{
+							arrMapCell[i, j].SetSprite("obstacles_bg");
+						}
 					}
 				}
 			}
 			InitRole();
+			AndroidManager.strinfoClearMap = null;
 		}
 		else if (AndroidManager.strinfoClearMap != null && AndroidManager.strinfoClearMap.Equals("noClear"))
 		{

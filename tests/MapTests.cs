@@ -117,7 +117,8 @@ public class MapTests : AppTest
 	public void ClearingRemovesTheMapAndPlacesANewRobot()
 	{
 		Started();
-		Run(SavedMap, "wait 1", "send ReceiveMsgMapReportLocation {\"locationx\":405,\"locationy\":398,\"locationangle\":180}", "wait 0.2",
+		string undrawnCell = ",{\"locationx\":413,\"locationy\":400,\"value\":16}]}";
+		Run(SavedMap.Replace("]}", undrawnCell), "wait 1", "send ReceiveMsgMapReportLocation {\"locationx\":405,\"locationy\":398,\"locationangle\":180}", "wait 0.2",
 			"tap MapHome OnNewMap", "send ReceiveMapClearMsg clear", "wait 0.2");
 		Assert.Contains("java: ReceiveMsg Start", Java);
 		Assert.Empty(All("MapNode(Clone)"));
@@ -125,6 +126,11 @@ public class MapTests : AppTest
 		At(80, 80, Assert.Single(All("ChargingPile(Clone)")).transform);
 		Assert.Single(All("NoEditArea(Clone)"));
 		At(81, 79.6f, Assert.Single(All("Role(Clone)")).transform);
+
+		Run(Update3x3, "wait 1", Update3x3.Replace("398", "401"), "wait 1", "send ReceiveUpdateButtonMsg true");
+		Pressed();
+		Run("tap MapHome OnNewMap", "wait 0.2");
+		Assert.Equal(18, All("MapNode(Clone)").Count());
 	}
 
 	[Fact]
