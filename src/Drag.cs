@@ -188,7 +188,7 @@ public class Drag : MonoBehaviour
 						// to the next column block, then the next row block.
 						for (int i = maxY - (sumCY * 20 + sumCY); i >= maxY - ((sumCY + 1) * 20 + sumCY); i--) {
 								i1 = minX + (sumCX * 20 + sumCX);
-								for (; i1 <= minX + ((sumCX + 1) * 20 + sumCX); i1++) {
+								for (; i >= 0 && i1 <= minX + ((sumCX + 1) * 20 + sumCX) && i1 < 800; i1++) {
 										// Cell to output: 2 becomes 0, low three bits equal to 1
 										// becomes 249, 248 stays 248, and everything else becomes
 										// 255.

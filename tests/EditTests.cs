@@ -123,6 +123,18 @@ public class EditTests : AppTest
 	}
 
 	[Fact]
+	public void EditsBesideTheGridsEdgesSendOnlyTheTilesInTheGrid()
+	{
+		Started();
+		Run("send ReceiveVersionNumberMsg 1", "send ReceiveMsgMapSaveData {\"savejson\":[{\"locationx\":790,\"locationy\":5,\"value\":2}]}", "wait 1",
+			"tap Drag editStatus", "tap cell 790 5 ObstacleOnCick", "tap Drag editStatus", "tap EditMapEndBar(Clone) Determine", "wait 0.6");
+		string save = Java.Last();
+		Assert.StartsWith("java: ReceiveMsgMapSave {\"savejson\":[{\"locationx\":790,\"locationy\":5,\"value\":249},", save);
+		Assert.Equal(10 * 6, save.Split("locationx").Length - 1);
+		Assert.EndsWith("{\"locationx\":799,\"locationy\":0,\"value\":255}]}", save);
+	}
+
+	[Fact]
 	public void FinishingWithNoEditsSendsAnEmptySave()
 	{
 		Loaded();
