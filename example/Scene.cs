@@ -148,6 +148,7 @@ public static class Scene
 		right.spriteBack = Add<UISprite>("Back", right.transform);
 		right.spriteBack1 = Add<UISprite>("Selected", right.transform);
 		right.labelInfo = Add<UILabel>("ItemLabel", right.transform);
+		right.updateText = Add<UILabel>("UpdateText", right.transform);
 		SelectNodeLeft left = Prefab<SelectNodeLeft>("Item_Left");
 		left.FurnishSprite = left.gameObject.AddComponent<UISprite>();
 		left.spriteBack = Add<UISprite>("Back", left.transform);

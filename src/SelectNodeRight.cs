@@ -69,6 +69,7 @@ public class SelectNodeRight : MonoBehaviour {
 	public void OnDetermineMsg()
 	{
 		// The trailing "3" is passed as-is as the fifth argument.
+		newText = updateText.text;
 		AndroidManager.ins.CallJava("ReceiveTagMsg",newText,MapHomePage.LocationX.ToString(),MapHomePage.LocationY.ToString(),MapHomePage.LocationAngle.ToString(), "3");
 		
 		objBar.SetActive(false);

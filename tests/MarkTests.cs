@@ -133,6 +133,16 @@ public class MarkTests : AppTest
 	}
 
 	[Fact]
+	public void AnItemsMessageDialogReportsItsUpdatedTextAsARename()
+	{
+		MarkingAllowed();
+		Obj("客厅").GetComponent<SelectNodeRight>().updateText.text = "书房";
+		Run("tap 客厅 MessageDialog", "tap MsgDialog(Clone) Determine");
+		Assert.Equal("java: ReceiveTagMsg 书房 405 398 180 3", Java.Last());
+		Assert.False(Obj("客厅").GetComponent<SelectNodeRight>().objBar.activeSelf);
+	}
+
+	[Fact]
 	public void RenamesAreCheckedInOrderAndTheMessageShowsASecondLater()
 	{
 		MarkingAllowed();
