@@ -61,6 +61,7 @@ public class InputDialog : MonoBehaviour
 							labelText.GetComponent<UILabel>().color =Color.gray;
 							labelText.text = "请输入汉字";
 			}else{
+					labelText.GetComponent<UILabel>().color =Color.white;
 					labelText.text = inputText.value;
 					inputText.defaultText = inputText.value;
 			}

@@ -668,12 +668,15 @@ public class MapHomePage : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Loads a new Des prefab on every call. The position is given in cells and scaled to world
-	/// units.
+	/// Loads the Des prefab once and reuses it until the map is cleared. The position is given in
+	/// cells and scaled to world units.
 	/// </summary>
 	private void DesInit(bool isShow, int x, int y, int angle)
 	{
-		DesRole = ConstTools.LoadPrefab("Des");
+		if (DesRole == null)
+		{
+			DesRole = ConstTools.LoadPrefab("Des");
+		}
 		if (DesRole != null)
 		{
 			desRole = DesRole.GetComponent<Destination>();
@@ -692,7 +695,10 @@ public class MapHomePage : MonoBehaviour
 
 	private void DesUnInit(bool isShow, int x, int y, int angle)
 	{
-		DesUnRole = ConstTools.LoadPrefab("DesUn");
+		if (DesUnRole == null)
+		{
+			DesUnRole = ConstTools.LoadPrefab("DesUn");
+		}
 		if (DesUnRole != null)
 		{
 			desRole1 = DesUnRole.GetComponent<DestinationUn>();
@@ -798,6 +804,7 @@ public class MapHomePage : MonoBehaviour
 					int region_y = (int)jdAfters[i]["furn_region_y"];
 					arrMapCell[region_x, region_y].SetSprite("s_bule_20");
 				}
+				json3.Clear();
 				// After three blinks the region message is consumed, and the destination marker is
 				// shown at the position carried in that message.
 				if (sumSc == 3)

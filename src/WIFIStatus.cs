@@ -120,13 +120,13 @@ public class WIFIStatus : MonoBehaviour {
 			if (time >= 0 && time <= NETWORK_GOOD )
 			{
 				sprite.spriteName="wifi_good";
-				label.color=new Color(10.0f/255.0f, 222.0f/255.0f, 71.0f/225.0f);
+				label.color=new Color(10.0f/255.0f, 222.0f/255.0f, 71.0f/255.0f);
 				
 				
 				
 			}else if(time > NETWORK_GOOD && time <= NETWORK_GOOD_STATU){
 				sprite.spriteName="wifi_common";
-				label.color=new Color(255.0f/255.0f, 192.0f/255.0f, 10.0f/225.0f);
+				label.color=new Color(255.0f/255.0f, 192.0f/255.0f, 10.0f/255.0f);
 				
 			}else if(time > NETWORK_GOOD_STATU && time < NETWORK_DIFFERENCE)
 			{
