@@ -181,7 +181,6 @@ public class Drag : MonoBehaviour
 						int sumCY = 0;
 						int vmapValue = 255;
 						int i1 = 0;
-						int y = 0;
 		
 						// Walks blocks of 21 rows from maxY down. Each block covers columns
 						// minX+21k through minX+21k+20, and reaching a block's last row moves on

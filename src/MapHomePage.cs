@@ -1187,7 +1187,6 @@ public class MapHomePage : MonoBehaviour
 			return null;
 		}
 		string line;
-		ArrayList arrLine = new ArrayList();
 		JsonData data = JsonMapper.ToObject("[]");
 		while ((line = sr.ReadLine()) != null)
 		{
@@ -2331,7 +2330,6 @@ public class MapHomePage : MonoBehaviour
 		
 		Vector3 v3 = new Vector3();
 		v3.y = fRealCellSize * startRow;
-		Transform g_Account = null;
 		for (; y < endY; ++y)
 		{
 			x = left;
@@ -2498,12 +2496,10 @@ public class MapHomePage : MonoBehaviour
 		yield return true;
 		if (direction.Equals("left"))
 		{
-			int length = localLoadRowX;
 			localLoadingX(startRow, LoadRow, iLoadRow);
 		}
 		else if(direction.Equals("right"))
 		{
-			int length = localLoadRowX;
 			localLoadingX(startRow, LoadRow, iLoadRow);
 		}
 		else if (direction.Equals("top"))
@@ -2525,7 +2521,6 @@ public class MapHomePage : MonoBehaviour
 		try 
 		{
 			int y = 0;
-			int length = localLoadRowX;
 			if (direction.Equals("left") || direction.Equals("right"))
 			{
 				y = bottom + localLoadRow;
@@ -2540,7 +2535,6 @@ public class MapHomePage : MonoBehaviour
 			v3 = new Vector3();
 			v3.x = fRealCellSize * startRow;
 			v3.y = fRealCellSize * y;
-			Transform g_Account = null;
 			for (; endY < endX; ++endY)
 			{
 				x = y;
@@ -2605,7 +2599,6 @@ public class MapHomePage : MonoBehaviour
 			v3 = new Vector3();
 			v3.y = fRealCellSize * startRow;
 			v3.x = fRealCellSize * y;
-			Transform g_Account = null;
 			for (; endY < endX; ++endY)
 			{
 				x = y;
@@ -2887,8 +2880,6 @@ public class MapHomePage : MonoBehaviour
 	{
 		print("Drag.isOnDrag 11111 " + Drag.isOnDrag);
 		Drag.isOnDrag = false;
-		
-		int num = (int)dir;
 		
 		v3RolePos.x = LocationX;
 		v3RolePos.y = LocationY;
