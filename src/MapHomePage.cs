@@ -1546,7 +1546,7 @@ public class MapHomePage : MonoBehaviour
 			}
 			else
 			{
-				loadFurnTimeEnd = long.Parse(DateTime.Now.ToFileTimeUtc().ToString());
+				loadFurnTimeEnd = DateTime.Now.ToFileTimeUtc();
 				if ((loadFurnTimeEnd - loadFurnTimeStart) / 10000 < (120 * 1000))
 				{
 					StartCoroutine(OnInitLoadMap());
@@ -1597,7 +1597,7 @@ public class MapHomePage : MonoBehaviour
 		}
 		else 
 		{
-			loadFurnTimeEnd = long.Parse(DateTime.Now.ToFileTimeUtc().ToString());
+			loadFurnTimeEnd = DateTime.Now.ToFileTimeUtc();
 			if ((loadFurnTimeEnd - loadFurnTimeStart) / 10000 < (120 * 1000))
 			{
 				StartCoroutine(OnInitLoadMapFurn());
@@ -2234,7 +2234,7 @@ public class MapHomePage : MonoBehaviour
 	/// </summary>
 	public void SaveDate()
 	{
-		saveMapTimeS = long.Parse(DateTime.Now.ToFileTimeUtc().ToString());
+		saveMapTimeS = DateTime.Now.ToFileTimeUtc();
 		print("start save map " + saveMapTimeS);
 		mapConent = string.Empty;
 		mapConentData = new StringBuilder();
@@ -2284,7 +2284,7 @@ public class MapHomePage : MonoBehaviour
 		{
 			AndroidManager.ins.CallJava("ReceiveMsgMapSave", string.Empty);
 		}
-		saveMapTimeE = long.Parse(DateTime.Now.ToFileTimeUtc().ToString());
+		saveMapTimeE = DateTime.Now.ToFileTimeUtc();
 		print("end save map " + (saveMapTimeE - saveMapTimeS));
 	}
 
@@ -2353,7 +2353,7 @@ public class MapHomePage : MonoBehaviour
 			print("InitMap_stop >>>>>>>>>>>>>>>>>>>>>>");
 			AndroidManager.ins.CallJava("ReceiveMsg", "hiddenAnim");
 			isExitShowDialog = true;
-			loadFurnTimeStart = long.Parse(DateTime.Now.ToFileTimeUtc().ToString());
+			loadFurnTimeStart = DateTime.Now.ToFileTimeUtc();
 			print("start = " + loadFurnTimeStart);
 
 			InitRole();
@@ -3282,7 +3282,7 @@ public class MapHomePage : MonoBehaviour
 	/// </summary>
 	public void SaveMapFurn()
 	{
-		saveFurnTimeS = long.Parse(DateTime.Now.ToFileTimeUtc().ToString());
+		saveFurnTimeS = DateTime.Now.ToFileTimeUtc();
 		print("start save Furn " + saveFurnTimeS);
 		mapfConent = string.Empty;
 		mapConentFurn = new StringBuilder();
@@ -3310,7 +3310,7 @@ public class MapHomePage : MonoBehaviour
 		{
 			AndroidManager.ins.CallJava("ReceiveMsgMapFurnSave", string.Empty);
 		}
-		saveFurnTimeE = long.Parse(DateTime.Now.ToFileTimeUtc().ToString());
+		saveFurnTimeE = DateTime.Now.ToFileTimeUtc();
 		print("end save Furn " + (saveFurnTimeE - saveFurnTimeS));
 		SaveMapLocation();
 	}
@@ -3322,7 +3322,7 @@ public class MapHomePage : MonoBehaviour
 
 	public void SaveMapLocation()
 	{
-		saveLocationTimeS = long.Parse(DateTime.Now.ToFileTimeUtc().ToString());
+		saveLocationTimeS = DateTime.Now.ToFileTimeUtc();
 		print("start save Location " + saveLocationTimeS);
 		maplConent = string.Empty;
 		mapConentLt = new StringBuilder();
@@ -3350,7 +3350,7 @@ public class MapHomePage : MonoBehaviour
 		{
 			AndroidManager.ins.CallJava("ReceiveMsgMapLocationSave", string.Empty);
 		}
-		saveLocationTimeE = long.Parse(DateTime.Now.ToFileTimeUtc().ToString());
+		saveLocationTimeE = DateTime.Now.ToFileTimeUtc();
 		print("end save Location " + (saveLocationTimeE - saveLocationTimeS));
 		SaveDate();
 	}

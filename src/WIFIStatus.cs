@@ -49,7 +49,7 @@ public class WIFIStatus : MonoBehaviour {
 		{
 			//默认开始时间
 
-			startTime =long.Parse(DateTime.Now.ToFileTimeUtc().ToString());
+			startTime =DateTime.Now.ToFileTimeUtc();
 			mWIFIStatu.SetActive(false);
 			StartCoroutine( OnInitToDealWIFIStatuShow());
 			
@@ -176,7 +176,7 @@ public class WIFIStatus : MonoBehaviour {
 			
 		}else
 		{
-			endTime =long.Parse(DateTime.Now.ToFileTimeUtc().ToString());
+			endTime =DateTime.Now.ToFileTimeUtc();
 			
 			// Ticks divided by 10000 give ms; polling stops after 20000 ms, leaving the indicator
 			// hidden.
