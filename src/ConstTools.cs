@@ -11,9 +11,7 @@ public class ConstTools
 	public static GameObject LoadPrefab( string name )
 	{
 		
-		GameObject obj;
-		
-		obj = Resources.Load( "Prefab/" + name ) as GameObject;
+		GameObject obj = Resources.Load( "Prefab/" + name ) as GameObject;
 		
 		if( null != obj )
 		{

@@ -439,14 +439,11 @@ public class MapHomePage : MonoBehaviour
 					{
 						if (listPathBean != null && listPathBean.Count > 0)
 						{
-							if (listPathBean != null && listPathBean.Count > 0)
+							for (int k = 0; k < listPathBean.Count; k++)
 							{
-								for (int k = 0; k < listPathBean.Count; k++)
-								{
-									int x = listPathBean[k].path_x;
-									int y = listPathBean[k].path_y;
-									arrMapCell[x, y].SetSprite(listPathBean[k].SpriteColor);
-								}
+								int x = listPathBean[k].path_x;
+								int y = listPathBean[k].path_y;
+								arrMapCell[x, y].SetSprite(listPathBean[k].SpriteColor);
 							}
 							listPathBean.Clear();
 						}
@@ -510,7 +507,7 @@ public class MapHomePage : MonoBehaviour
 							// map.
 							string spriteName = arrMapCell[x, y].GetCurrentSpriteDef().name;
 							arrMapCell[x, y].SetSprite(listPathBean[p].SpriteColor);
-							listPathBean[p].SpriteColor = spriteName;;
+							listPathBean[p].SpriteColor = spriteName;
 						}
 					}
 
@@ -651,14 +648,11 @@ public class MapHomePage : MonoBehaviour
 		print(" toDealClearPath :::: " + listPathBean);
 		if (listPathBean != null && listPathBean.Count > 0)
 		{
-			if (listPathBean != null && listPathBean.Count > 0)
+			for (int k = 0; k < listPathBean.Count; k++)
 			{
-				for (int k = 0; k < listPathBean.Count; k++)
-				{
-					int x = listPathBean[k].path_x;
-					int y = listPathBean[k].path_y;
-					arrMapCell[x, y].SetSprite(listPathBean[k].SpriteColor);
-				}
+				int x = listPathBean[k].path_x;
+				int y = listPathBean[k].path_y;
+				arrMapCell[x, y].SetSprite(listPathBean[k].SpriteColor);
 			}
 			listPathBean.Clear();
 
@@ -1219,8 +1213,7 @@ public class MapHomePage : MonoBehaviour
 	/// </summary>
 	private void toDealNewOptMap()
 	{
-		string strinfoNewOptMap= null;
-		strinfoNewOptMap = AndroidManager.strinfoNewOptMapMsg;
+		string strinfoNewOptMap = AndroidManager.strinfoNewOptMapMsg;
 		print("strinfoNewOptMap : " + AndroidManager.strinfoNewOptMapMsg);
 		AndroidManager.strinfoNewOptMapMsg = null;
 		if (strinfoNewOptMap != null && !strinfoNewOptMap.Equals(string.Empty))
@@ -1240,8 +1233,7 @@ public class MapHomePage : MonoBehaviour
 			int[] optMapData = new int[length];
 			for (int i = 0; i < length ; ++i)
 			{
-				int oneData = (int)scJds[i];
-				optMapData[i] = oneData;
+				optMapData[i] = (int)scJds[i];
 			}
 			int opt_old=-1;
 			for (int x = xmin; x <= xmax; ++x)
@@ -1386,7 +1378,7 @@ public class MapHomePage : MonoBehaviour
 
 		for (int j = 1; j < 41 ; ++j)
 		{
-			if ((minX + (j * MAP_INTERVAL_MULTIPLE))*1 <= MAP_MAX_EFFECTIVE_X)
+			if ((minX + (j * MAP_INTERVAL_MULTIPLE)) <= MAP_MAX_EFFECTIVE_X)
 			{
 				if (maxX <= (minX + (j * MAP_INTERVAL_MULTIPLE)))
 				{
@@ -1405,7 +1397,7 @@ public class MapHomePage : MonoBehaviour
 		}
 		for (int j = 1; j < 41 ; ++j)
 		{
-			if ((minY + (j * MAP_INTERVAL_MULTIPLE))*1 <= MAP_MAX_EFFECTIVE_Y)
+			if ((minY + (j * MAP_INTERVAL_MULTIPLE)) <= MAP_MAX_EFFECTIVE_Y)
 			{
 				if (maxY <= (minY + (j * MAP_INTERVAL_MULTIPLE)))
 				{
@@ -1663,9 +1655,7 @@ public class MapHomePage : MonoBehaviour
 	/// </summary>
 	public void updateMap()
 	{
-		JsonData updatajd = null;
-				
-		updatajd = JsonMapper.ToObject(AndroidManager.strInfo);
+		JsonData updatajd = JsonMapper.ToObject(AndroidManager.strInfo);
 		
 		print("strInfo = "+ AndroidManager.strInfo);
 		
@@ -2531,8 +2521,7 @@ public class MapHomePage : MonoBehaviour
 			int endX = startRow + iLoadRow;
 			endX = endX < row ? endX : row;
 			
-			Vector3 v3;
-			v3 = new Vector3();
+			Vector3 v3 = new Vector3();
 			v3.x = fRealCellSize * startRow;
 			v3.y = fRealCellSize * y;
 			for (; endY < endX; ++endY)
@@ -2595,8 +2584,7 @@ public class MapHomePage : MonoBehaviour
 			int endX = startRow + iLoadRow;
 			endX = endX < row ? endX : row;
 			
-			Vector3 v3;
-			v3 = new Vector3();
+			Vector3 v3 = new Vector3();
 			v3.y = fRealCellSize * startRow;
 			v3.x = fRealCellSize * y;
 			for (; endY < endX; ++endY)
@@ -2797,8 +2785,8 @@ public class MapHomePage : MonoBehaviour
 			objBar.transform.localPosition = Vector3.zero;
 			objBar.transform.localScale = Vector3.one;
 			DialogBar bar = objBar.GetComponent<DialogBar>();
-			bar.OnDetermine = new DialogBar.Dialog_Event(OnDetermine);
-			bar.OnCancel = new DialogBar.Dialog_Event(OnCancel);
+			bar.OnDetermine = OnDetermine;
+			bar.OnCancel = OnCancel;
 		}
 		objBar.SetActive(true);
 		AndroidManager.ins.CallJava("ReceiveMsg", "exitApp");
