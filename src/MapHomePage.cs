@@ -351,8 +351,8 @@ public class MapHomePage : MonoBehaviour
 	{
 		this.row = row;
 		this.column = column;
-		// Both arrays are sized to row x column. The loops below that hard-code 800 rely on row
-		// and column staying at 800.
+		// Both arrays are sized to row x column. The loops below that run to MAP_MAX_EFFECTIVE_X
+		// and MAP_MAX_EFFECTIVE_Y (800) rely on row and column staying at 800.
 		arrMapData = new int[row, column];
 		arrMapCell = new tk2dSprite[row, column];
 		StartCoroutine(OnInit(bottom, iLoadDeltaTime));
@@ -429,8 +429,8 @@ public class MapHomePage : MonoBehaviour
 						// Path points are flat indices with row width 800: x = i % 800 and y = i /
 						// 800. For example, 1203 gives cell (403, 1). For pathType 0 the last
 						// point is the destination.
-						LocationEndX = (int)pathOrder[count - 1] % 800;
-						LocationEndY = (int)pathOrder[count - 1] / 800;
+						LocationEndX = (int)pathOrder[count - 1] % MAP_MAX_EFFECTIVE_X;
+						LocationEndY = (int)pathOrder[count - 1] / MAP_MAX_EFFECTIVE_X;
 					}
 					print(" LocationEndX ::: " + LocationEndX + "  LocationEndY ::: " + LocationEndY);
 					// On the last frame of a path, restore the sprites saved for the previous path
@@ -453,8 +453,8 @@ public class MapHomePage : MonoBehaviour
 					int frameStart = listPathBean.Count;
 					for (int j = 0; j < count; j++)
 					{
-						int x = (int)pathOrder[j] % 800;
-						int y = (int)pathOrder[j] / 800;
+						int x = (int)pathOrder[j] % MAP_MAX_EFFECTIVE_X;
+						int y = (int)pathOrder[j] / MAP_MAX_EFFECTIVE_X;
 						if (!isInMap(x, y))
 						{
 							continue;
@@ -1266,9 +1266,9 @@ public class MapHomePage : MonoBehaviour
 					if (cost_latter == NAVI_GRID_COST_UNBLOCK)
 						arrMapData[x,y] = 0x02;
 					else if (cost_latter == NAVI_GRID_COST_BARRIER)
-						arrMapData[x,y] = GRID_RELIABILITY_MAX << 3 | 0x01;
+						arrMapData[x,y] = GRID_RELIABILITY_MAX << 3 | NAVI_GRID_COST_BARRIER;
 					else if (cost_latter == NAVI_GRID_COST_UNKNOWN)
-						arrMapData[x,y] = GRID_RELIABILITY_MAX << 3 | 0x07;
+						arrMapData[x,y] = GRID_RELIABILITY_MAX << 3 | NAVI_GRID_COST_UNKNOWN;
 					
 				}
 			}
@@ -1313,7 +1313,7 @@ public class MapHomePage : MonoBehaviour
 						objNew.localPosition = posMap;
 						arrMapCell[i, j].SetSprite("floor-20");
 					}
-					else if ((arrMapData[i, j] & 7) == 7)
+					else if ((arrMapData[i, j] & 7) == NAVI_GRID_COST_UNKNOWN)
 					{
 						posMap.y = fRealCellSize * j;
 						objNew = ConstTools.LoadPrefab("Main", strMapNodeName, transMapParent);
@@ -1323,7 +1323,7 @@ public class MapHomePage : MonoBehaviour
 						objNew.localPosition = posMap;
 						arrMapCell[i, j].SetSprite("obstacles_bg");
 					}
-					else if ((arrMapData[i, j] & 7) == 1)
+					else if ((arrMapData[i, j] & 7) == NAVI_GRID_COST_BARRIER)
 					{
 						posMap.y = fRealCellSize * j;
 						objNew = ConstTools.LoadPrefab("Main", strMapNodeName, transMapParent);
@@ -1434,7 +1434,7 @@ public class MapHomePage : MonoBehaviour
 				{
 					value = 0;
 				}
-				else if ((ins.arrMapData[x,j] & 7) == 0x01)
+				else if ((ins.arrMapData[x,j] & 7) == NAVI_GRID_COST_BARRIER)
 				{
 					value = 0xf9;
 				}
@@ -1827,7 +1827,7 @@ public class MapHomePage : MonoBehaviour
 					// divided by 120.
 					int x = (int)Doorx/120;
 					int y = (int)Doory/120;
-					if (!isInMap(x, y) || ((arrMapData[x, y] & 7) == 7) || (arrMapData[x, y] == 0))
+					if (!isInMap(x, y) || ((arrMapData[x, y] & 7) == NAVI_GRID_COST_UNKNOWN) || (arrMapData[x, y] == 0))
 					{
 						AndroidManager.strInfoDoor = null;
 						AndroidManager.ins.CallJava("ReceiveMsg", "notProbe");
@@ -1836,7 +1836,7 @@ public class MapHomePage : MonoBehaviour
 					}
 					else
 					{
-						if ((arrMapData[x, y] & 7) == 1)
+						if ((arrMapData[x, y] & 7) == NAVI_GRID_COST_BARRIER)
 						{
 							AndroidManager.ins.CallJava("ReceiveMsg", "Obstacle");
 							AndroidManager.strInfoDoor = null;
@@ -2191,7 +2191,7 @@ public class MapHomePage : MonoBehaviour
 			}
 			for (int i = MAP_MAX_EFFECTIVE_X - 1 ; i >= 0 ; --i)
 			{
-				for (int j = 799; j >= 0; --j)
+				for (int j = MAP_MAX_EFFECTIVE_Y - 1; j >= 0; --j)
 				{
 					// Only non-zero cells need reset. Drawn nodes were destroyed above.
 					if (arrMapData[i, j] != 0)
@@ -2971,7 +2971,7 @@ public class MapHomePage : MonoBehaviour
 						pos.x += fRealCellSize;
 					}
 				}
-				else if ((arrMapData[startline, startcolumn] & 7) == 7)
+				else if ((arrMapData[startline, startcolumn] & 7) == NAVI_GRID_COST_UNKNOWN)
 				{
 					if (objNewGameObject != null)
 					{
@@ -2979,7 +2979,7 @@ public class MapHomePage : MonoBehaviour
 						pos.x += fRealCellSize;
 					}
 				}
-				else if ((arrMapData[startline, startcolumn] & 7) == 1)
+				else if ((arrMapData[startline, startcolumn] & 7) == NAVI_GRID_COST_BARRIER)
 				{
 					if (objNewGameObject != null)
 					{
@@ -3022,7 +3022,7 @@ public class MapHomePage : MonoBehaviour
 						objNew.localPosition = posMap;
 						arrMapCell[i, j].SetSprite("floor-20");
 					}
-					else if ((arrMapData[i, j] & 7) == 7)
+					else if ((arrMapData[i, j] & 7) == NAVI_GRID_COST_UNKNOWN)
 					{
 						posMap.y = fRealCellSize * j;
 						objNew = ConstTools.LoadPrefab("Main", strMapNodeName, transMapParent);
@@ -3032,7 +3032,7 @@ public class MapHomePage : MonoBehaviour
 						objNew.localPosition = posMap;
 						arrMapCell[i, j].SetSprite("obstacles_bg");
 					}
-					else if ((arrMapData[i, j] & 7) == 1)
+					else if ((arrMapData[i, j] & 7) == NAVI_GRID_COST_BARRIER)
 					{
 						posMap.y = fRealCellSize * j;
 						objNew = ConstTools.LoadPrefab("Main", strMapNodeName, transMapParent);
@@ -3077,14 +3077,14 @@ public class MapHomePage : MonoBehaviour
 	{
 		if (isOpenAddObstacle)
 		{
-			if (!isInMap(LocationX, LocationY) || ((arrMapData[LocationX, LocationY] & 7) == 7) || (arrMapData[LocationX, LocationY] == 0))
+			if (!isInMap(LocationX, LocationY) || ((arrMapData[LocationX, LocationY] & 7) == NAVI_GRID_COST_UNKNOWN) || (arrMapData[LocationX, LocationY] == 0))
 			{
 				AndroidManager.ins.CallJava("ReceiveMsg", "notProbe");
 				return;
 			}
 			else
 			{
-				if ((arrMapData[LocationX, LocationY] & 7) == 1)
+				if ((arrMapData[LocationX, LocationY] & 7) == NAVI_GRID_COST_BARRIER)
 				{
 					AndroidManager.ins.CallJava("ReceiveMsg", "Obstacle");
 					return ;
@@ -3226,7 +3226,7 @@ public class MapHomePage : MonoBehaviour
 						Door = objR.GetComponent<AreaTag>();
 						objR.transform.parent = transMapParent;
 					}
-					if (float.Parse(listFurn[i].furn_x) < 800 && float.Parse(listFurn[i].furn_y) < 800)
+					if (float.Parse(listFurn[i].furn_x) < MAP_MAX_EFFECTIVE_X && float.Parse(listFurn[i].furn_y) < MAP_MAX_EFFECTIVE_Y)
 					{
 						v3DoorPos.x = float.Parse(listFurn[i].furn_x);
 						v3DoorPos.y = float.Parse(listFurn[i].furn_y);
