@@ -253,7 +253,7 @@ public class SelectNodeRight : MonoBehaviour {
 				if(MapHomePage.listLocation[i].location_x.Equals(MapHomePage.LocationX.ToString()) && 
 				   MapHomePage.listLocation[i].location_y.Equals(MapHomePage.LocationY.ToString() )){
 					StartCoroutine (OnInitMsg ("已标记过当前位置，不能再标记"));
-					// isAdd must be cleared afterwards (line 976) or every later mark would be
+					// isAdd must be cleared afterwards (below) or every later mark would be
 					// refused.
 					isAdd=true;
 
