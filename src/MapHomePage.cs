@@ -1419,7 +1419,6 @@ public class MapHomePage : MonoBehaviour
 		int h = 0;
 		int value = 255;
 		int x = 0;
-		int y = 0;
 
 		// Walks tile rows downward from maxY. Each tile spans 21 cells (x from minX + 21k to minX
 		// + 21k + 20), and resetting j restarts the same row band for the next tile to the right.
